@@ -29,5 +29,26 @@ namespace Gamma.Tests
             Assert.Equal("1 2\n3 4\n5", GainGammaTable.IntArrayToString(new[] { 1, 2, 3, 4, 5 }, 2));
             Assert.Equal("1 2\n3 4", GainGammaTable.IntArrayToString(new[] { 1, 2, 3, 4 }, 2));
         }
+
+        [Fact]
+        public void GetGammaTableReturnsTheTableTheLibraryFilled()
+        {
+            int[] table;
+            Assert.True(new GainGammaTable().GetGammaTable(out table, PanelConfig()));
+            Assert.Equal(256, table.Length);
+            Assert.Equal(0, table[0]);
+            Assert.Equal(16383, table[255]);
+            Assert.InRange(table[128], 1, 16382);
+        }
+
+        [Fact]
+        public void GetGammaTableReportsTheLibrarysFailureWithoutATable()
+        {
+            DataConfig config = PanelConfig();
+            config.gamma = 0;
+            int[] table;
+            Assert.False(new GainGammaTable().GetGammaTable(out table, config));
+            Assert.Null(table);
+        }
     }
 }

@@ -73,6 +73,14 @@ namespace Gamma.Tests
             Assert.Equal(before + 1, ReadToday("Log").Count(l => l.StartsWith("[Excep")));
         }
 
+        [Fact]
+        public void RunTestRunsThroughTheLibraryWithoutAnException()
+        {
+            int before = ReadToday("Log").Count(l => l.StartsWith("[Excep"));
+            new GainGammaTable().RunTest();
+            Assert.Equal(before, ReadToday("Log").Count(l => l.StartsWith("[Excep")));
+        }
+
         private class TempLog : BaseLog
         {
             public TempLog(string rootPath)
