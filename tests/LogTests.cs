@@ -28,6 +28,11 @@ namespace Gamma.Tests
             }
         }
 
+        private static int ExcepLinesInLog()
+        {
+            return ReadToday("Log").Count(l => l.StartsWith("[Excep"));
+        }
+
         [Theory]
         [InlineData("Log")]
         [InlineData("PrintLog")]
@@ -66,19 +71,19 @@ namespace Gamma.Tests
         {
             DataConfig config = GainGammaTableTests.PanelConfig();
             config.input_source_bit = 31;
-            int before = ReadToday("Log").Count(l => l.StartsWith("[Excep"));
+            int before = ExcepLinesInLog();
             int[] table;
             Assert.False(new GainGammaTable().GetGammaTable(out table, config));
             Assert.Null(table);
-            Assert.Equal(before + 1, ReadToday("Log").Count(l => l.StartsWith("[Excep")));
+            Assert.Equal(before + 1, ExcepLinesInLog());
         }
 
         [Fact]
         public void RunTestRunsThroughTheLibraryWithoutAnException()
         {
-            int before = ReadToday("Log").Count(l => l.StartsWith("[Excep"));
+            int before = ExcepLinesInLog();
             new GainGammaTable().RunTest();
-            Assert.Equal(before, ReadToday("Log").Count(l => l.StartsWith("[Excep")));
+            Assert.Equal(before, ExcepLinesInLog());
         }
 
         private class TempLog : BaseLog
