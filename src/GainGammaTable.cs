@@ -91,7 +91,6 @@ namespace Gamma
         /// </summary>
         public static string IntArrayToString(int[] data, int length)
         {
-            string str = null;
             int index = 0;
             StringBuilder sb = new StringBuilder();
             while (index < data.Length - 1)
@@ -107,8 +106,7 @@ namespace Gamma
                 }
             }
             sb.Append(Convert.ToString(data[data.Length - 1]));
-            str = sb.ToString();
-            return str;
+            return sb.ToString();
         }
     }
 }
