@@ -29,7 +29,7 @@ namespace Gamma
         #endregion
 
         /// <summary>
-        /// Sample run with fixed panel settings. The resulting table and flag are not used.
+        /// Sample run with fixed panel settings. The resulting table and return value are not used.
         /// </summary>
         public void RunTest()
         {
@@ -46,7 +46,7 @@ namespace Gamma
             gammaConfig.precision_gray = 1;
             gammaConfig.low_effect = 0;
             gammaConfig.new_data_path_process = 1;
-            bool flag = GetGammaTable(out gammaTable, gammaConfig);
+            GetGammaTable(out gammaTable, gammaConfig);
         }
 
         /// <summary>
