@@ -13,7 +13,7 @@ namespace Gamma.Log
         /// <summary>
         /// 日志保留的天数
         /// </summary>
-        private readonly int C_MaxLogFileCount = 30;
+        private readonly int C_MaxLogFileDays = 30;
 
         /// <summary>
         /// Set once in the constructor to rootPath\logFolderName. Cleanup scans only this folder.
@@ -52,7 +52,7 @@ namespace Gamma.Log
             {
                 // Cleanup runs only when the current day's file does not exist yet, which is
                 // normally once per day per folder.
-                ClearLogFiles(m_logFileDir, C_MaxLogFileCount);
+                ClearLogFiles(m_logFileDir, C_MaxLogFileDays);
                 FileStream fileStream = file.Create();
                 fileStream.Close();
             }
@@ -76,7 +76,7 @@ namespace Gamma.Log
 
             if (!file.Exists)
             {
-                ClearLogFiles(m_logFileDir, C_MaxLogFileCount);
+                ClearLogFiles(m_logFileDir, C_MaxLogFileDays);
                 FileStream fileStream = file.Create();
                 fileStream.Close();
             }
@@ -103,8 +103,8 @@ namespace Gamma.Log
         /// 清理日志。根据相差的天数删除过期的日志
         /// </summary>
         /// <param name="logRootPath">日志文件夹</param>
-        /// <param name="saveCount">保留日志数量</param>
-        private void ClearLogFiles(string logRootPath, int saveCount)
+        /// <param name="saveDays">保留日志的天数</param>
+        private void ClearLogFiles(string logRootPath, int saveDays)
         {
             //得到日志目录下所以的文件
             string[] files = Directory.GetFiles(logRootPath, "*", SearchOption.AllDirectories);
@@ -131,10 +131,10 @@ namespace Gamma.Log
                     {
                         fileName = fileName.Substring(0, 4) + "-" + fileName.Substring(4, 2) + "-" + fileName.Substring(6, 2);
                         // The parsed date is midnight, so Days is the calendar-day gap. With
-                        // saveCount 30, a file 30 days old is deleted, leaving today plus the 29
+                        // saveDays 30, a file 30 days old is deleted, leaving today plus the 29
                         // days before it.
                         days = DateTime.Now.Subtract(DateTime.Parse(fileName)).Days;
-                        if (days >= saveCount) DeleteFile(path);
+                        if (days >= saveDays) DeleteFile(path);
                     }
                 }
                 catch { }
